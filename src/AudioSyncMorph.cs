@@ -1,0 +1,66 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Swaps this projectile for a pooled one on the first beat after it has been alive long enough,
+/// then hides itself.
+/// </summary>
+public class AudioSyncMorph : AudioSyncer
+{
+    private bool morphed;
+    public string objectToGet;
+    public float enableAfterThisTime = 1f;
+    public AnimationManager animationManager;
+
+    public float aliveTimer;
+    private void OnDisable()
+    {
+        aliveTimer = 0;
+    }
+
+    private void OnEnable()
+    {
+        morphed = false;
+    }
+
+    void Start()
+    {
+        animationManager = GetComponent<AnimationManager>();    
+    }
+    private IEnumerator Morph()
+    {
+        if(!morphed)
+        {
+            GameObject __go = ObjectPool.instance.GetObject(objectToGet);
+            __go.transform.position = transform.position;
+            __go.transform.rotation = transform.rotation;
+            __go.SetActive(true);
+            __go.GetComponent<Bullet>().SetMoveDirection(GetComponent<Bullet>().bulDir);
+            // Clears the beat flag and sets morphed before deactivating, so a second beat in the
+            // same life spawns nothing.
+            m_isBeat = false;
+            morphed = true;
+            gameObject.SetActive(false);
+        }
+        yield return null;
+    }
+    
+
+    public override void OnUpdate()
+    {
+        base.OnUpdate();
+        // Counts OnUpdate calls, not seconds, so enableAfterThisTime is a call count; the default
+        // 1 needs two calls before a morph.
+        aliveTimer++;
+    }
+    public override void OnBeat()
+    {
+        if(aliveTimer > enableAfterThisTime)
+        {
+            StartCoroutine(Morph());
+            aliveTimer = 0;
+        }
+        base.OnBeat();
+    }
+}

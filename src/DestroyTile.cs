@@ -1,0 +1,56 @@
+using UnityEngine;
+using UnityEngine.Tilemaps;
+
+public class DestroyTile : MonoBehaviour
+{
+    public int tileDestroyAmount = 1;
+
+    public string[] destroyableTiles;
+    int layersToCheck;
+
+    private int tileDestroyCounter = 0;
+    // Start is called before the first frame update
+    void Start()
+    {
+        layersToCheck = LayerMask.GetMask(destroyableTiles);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    private void OnEnable()
+    {
+        // Each enable starts a fresh count, so every activation may break tiles again.
+        tileDestroyCounter = 0;
+    }
+
+    public void DestroySetAmountOfTiles(GameObject tile)
+    {
+        // Because of <=, tileDestroyAmount + 1 tiles can break per activation; an amount of 1
+        // allows two.
+        if (tileDestroyCounter <= tileDestroyAmount)
+        {
+            // Only objects on the named layers count toward the limit.
+            if (tile.IsInLayerMasks(layersToCheck))
+            {
+                tile.SetActive(false);
+                Debug.Log("BYE BYE TILE!!! YOU GOT GROUNDPOUNDED!!!!!");
+                 
+                tileDestroyCounter++;
+            }
+        }
+    }
+
+    public void ResetTileDestroyCounter()
+    {
+        tileDestroyCounter = 0;
+    }
+
+    private void OnTriggerEnter2D(Collider2D col)
+    {
+        DestroySetAmountOfTiles(col.gameObject);
+    }
+}
