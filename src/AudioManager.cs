@@ -98,7 +98,7 @@ public class AudioManager : MonoBehaviour
 
     public void SetMasterVolume()
     {
-        masterMixer.audioMixer.SetFloat("MasterVol", UIManager.instance.musicVolSlider.value);
+        masterMixer.audioMixer.SetFloat("MasterVol", UIManager.instance.masterVolSlider.value);
     }
 
     public void SetMusicVolume()

@@ -50,9 +50,8 @@ public class AudioSyncMorph : AudioSyncer
     public override void OnUpdate()
     {
         base.OnUpdate();
-        // Counts OnUpdate calls, not seconds, so enableAfterThisTime is a call count; the default
-        // 1 needs two calls before a morph.
-        aliveTimer++;
+        // Counts seconds alive, so the default enableAfterThisTime morphs after a second.
+        aliveTimer += Time.deltaTime;
     }
     public override void OnBeat()
     {

@@ -153,7 +153,7 @@ public class AudioSyncPlayer : AudioSyncer
         }
         if(downBufferTimer < downBufferFrames)
         {
-            CharacterController2D.instance.groundPounded = true;
+            CharacterController2D.instance.groundPounded = false;
             CharacterController2D.instance.GroundPound(true);
         }
         if(slideBufferTimer < slideBufferFrames)

@@ -8,6 +8,7 @@ public class BPMManager : MonoBehaviour
     public AudioClip targetClip;
     public static BPMManager instance;
     public PlatformManager platformManager;
+    private Coroutine platformLoop;
 
     void Awake()
     {
@@ -45,13 +46,15 @@ public class BPMManager : MonoBehaviour
     public void AudioOn()
     {
         platformManager.ResetPlatforms();
-        StopCoroutine(platformManager.StartManagingPlatforms());
-        StartCoroutine(platformManager.StartManagingPlatforms());
+        if (platformLoop != null)
+            StopCoroutine(platformLoop);
+        platformLoop = StartCoroutine(platformManager.StartManagingPlatforms());
     }
 
     public void AudioOff()
     {
-        StopCoroutine(platformManager.StartManagingPlatforms());
+        if (platformLoop != null)
+            StopCoroutine(platformLoop);
         StopCoroutine(platformManager.StopManagingPlatforms());
         platformManager.ResetPlatforms();
     }

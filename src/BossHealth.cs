@@ -32,6 +32,7 @@ public class BossHealth : Health
             {
                 StartCoroutine(Invincible());
                 SubtractLife(1);
+                healthBar.UpdateHealthBar();
                 // After the subtraction, livesNumber indexes the life just lost: 3 lives become 2,
                 // and lives[2] shows hurt.
                 lives[livesNumber].SetEmotion(false, true);

@@ -17,7 +17,7 @@ public class BossHealthBar : MonoBehaviour
 
     public void UpdateHealthBar()
     {
-        float ratio = (bossHealth.livesNumber / bossHealth.maxLivesNumber);
+        float ratio = ((float)bossHealth.livesNumber / bossHealth.maxLivesNumber);
         // This writes to BossManager's shared bar and text. A ratio of 0.5 shows half width and
         // "50%".
         BossManager.instance.bossHealthBarImage.rectTransform.localScale = new Vector3(ratio, 1, 1);

@@ -57,6 +57,7 @@ public class Bullet : MonoBehaviour
     public void SetMoveDirection(Vector2 dir)
     {
         moveDirection = dir;
+        bulDir = dir;
     }
 
     void Destroy()

@@ -159,8 +159,9 @@ public class CameraController2D : MonoBehaviour
         else if (collision.gameObject.layer == value2)
         {
             followPlayer = true;
-            // This arms SmoothTransition for its next run.
+            // This arms SmoothTransition and runs it.
             camTransOn = true;
+            StartCoroutine(SmoothTransition());
         }
     }
 

@@ -29,9 +29,8 @@ public class DestroyTile : MonoBehaviour
 
     public void DestroySetAmountOfTiles(GameObject tile)
     {
-        // Because of <=, tileDestroyAmount + 1 tiles can break per activation; an amount of 1
-        // allows two.
-        if (tileDestroyCounter <= tileDestroyAmount)
+        // At most tileDestroyAmount tiles break per activation.
+        if (tileDestroyCounter < tileDestroyAmount)
         {
             // Only objects on the named layers count toward the limit.
             if (tile.IsInLayerMasks(layersToCheck))

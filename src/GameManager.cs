@@ -65,9 +65,8 @@ public class GameManager : MonoBehaviour
         //If checkpoint was reached -> go to that checkpoint pos
         if (PlayerPrefs.GetInt("Reached Checkpoint") != 0)
         {
-            // Coordinates are stored as ints, so the checkpoint always lands on whole-number
-            // positions. Converting the Vector2 to a position sets z to 0.
-            Vector2 checkpointPos = new Vector2(PlayerPrefs.GetInt("CheckpointX"), PlayerPrefs.GetInt("CheckpointY"));
+            // Converting the Vector2 to a position sets z to 0.
+            Vector2 checkpointPos = new Vector2(PlayerPrefs.GetFloat("CheckpointX"), PlayerPrefs.GetFloat("CheckpointY"));
             player.transform.position = checkpointPos;
         }
 

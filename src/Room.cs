@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Room : MonoBehaviour
+{
+    public void RoomDestruction()
+    {
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,9 @@
+public class ScoreManager : Score
+{
+    public static ScoreManager instance;
+
+    void Awake()
+    {
+        instance = this;
+    }
+}
