@@ -21,7 +21,7 @@ public static class Level
     }
 
     /// <summary>
-    /// A mono click track: a short decaying 1 kHz tone on every beat.
+    /// A mono click track: a short decaying 1 kHz tone on every beat, over a soft 220 Hz hum.
     /// </summary>
     public static AudioClip ClickTrack(float bpm, float seconds)
     {
@@ -30,8 +30,9 @@ public static class Level
         for (int i = 0; i < data.Length; i++)
         {
             float sinceBeat = i / (float)frequency % (60f / bpm);
+            data[i] = 0.1f * Mathf.Sin(2 * Mathf.PI * 220 * i / frequency);
             if (sinceBeat < 0.03f)
-                data[i] = 0.8f * Mathf.Sin(2 * Mathf.PI * 1000 * sinceBeat) * (1 - sinceBeat / 0.03f);
+                data[i] += 0.8f * Mathf.Sin(2 * Mathf.PI * 1000 * sinceBeat) * (1 - sinceBeat / 0.03f);
         }
         AudioClip clip = AudioClip.Create("Click " + bpm, data.Length, 1, frequency, false);
         clip.SetData(data, 0);
