@@ -353,4 +353,354 @@ public class JobTests
         Engine.Run(0.1f);
         Assert.False(timedOut.activeSelf);
     }
+
+    [Fact]
+    public void BossFight()
+    {
+        Play.Start(extra: () =>
+        {
+            BossManager manager = new GameObject("Boss Manager").AddComponent<BossManager>();
+            manager.bossHealthBarImage = new GameObject("Boss Bar").AddComponent<UnityEngine.UI.Image>();
+            manager.bossHealthBarText = new GameObject("Boss Text").AddComponent<TMP_Text>();
+            Level.Object("Boss Cam", "Default", new Vector2(20, 6)).AddComponent<BossBattleCameraPosition>();
+            GameObject boss = Level.Box("Boss", "Enemy", new Vector2(20, 3), new Vector2(2, 2), true).gameObject;
+            boss.AddComponent<SpriteRenderer>();
+            boss.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            boss.AddComponent<Mob>();
+            boss.AddComponent<Boss>();
+            BossMovement movement = boss.AddComponent<BossMovement>();
+            movement.moveLimitLeft = 18;
+            movement.moveLimitRight = 22;
+            BossHealth health = boss.AddComponent<BossHealth>();
+            health.harmfulLayers = new[] { "Player Bullet" };
+            health.lives = Enumerable.Range(0, 3).Select(i => Level.Object("Life " + i, "UI", Vector2.zero, boss.transform).AddComponent<Mob>()).ToArray();
+            boss.AddComponent<BossHealthBar>().bossHealth = health;
+            boss.AddComponent<AudioSyncFireBullets>();
+            boss.AddComponent<AudioSyncCamShake>();
+        });
+        GameObject boss = GameObject.Find("Boss");
+        var health = boss.GetComponent<BossHealth>();
+        Assert.Contains(boss, BossManager.instance.bosses);
+        Assert.Same(GameObject.Find("Boss Cam"), BossManager.instance.bossBattleCamPos);
+
+        var xs = new List<float>();
+        for (int i = 0; i < 300; i++)
+        {
+            Engine.Step();
+            xs.Add(boss.transform.position.x);
+        }
+        Assert.InRange(xs.Min(), 17.9f, 18f);
+        Assert.InRange(xs.Max(), 22f, 22.1f);
+
+        Play.UntilBeat();
+        Vector3 toPlayer = (Play.Player.transform.position - boss.transform.position).normalized;
+        GameObject fired = ObjectPool.instance.bossBullets.Single(b => b.activeSelf && b.transform.position == boss.transform.position);
+        Assert.True((Vector3)fired.GetComponent<Bullet>().bulDir == toPlayer);
+        Assert.NotEqual(0, GameObject.Find("Main Camera").transform.position.z);
+
+        void Shoot()
+        {
+            GameObject bullet = PlayerBulletPool.instance.GetBullet();
+            bullet.transform.position = boss.transform.position;
+            bullet.SetActive(true);
+            Engine.Step();
+        }
+        Shoot();
+        Shoot();
+        Assert.Equal(2, health.livesNumber);
+        Assert.Equal("Hurt", health.lives[2].mood);
+        Assert.Equal(2 / 3f, BossManager.instance.bossHealthBarImage.rectTransform.localScale.x, 3);
+        Assert.Equal("67%", BossManager.instance.bossHealthBarText.text);
+        Engine.Run(1.1f);
+        Shoot();
+        Engine.Run(1.1f);
+        Vector3 last = boss.transform.position;
+        Shoot();
+        Assert.Equal(0, health.livesNumber);
+        Assert.Equal("0%", BossManager.instance.bossHealthBarText.text);
+        Assert.Equal("Happy", boss.GetComponent<Mob>().mood);
+        Assert.True(GameObject.Find("Level Exit(Clone)").transform.position == last);
+    }
+
+    [Fact]
+    public void PlayerDamage()
+    {
+        Play.Start(extra: () => Level.Box("Pit", "Default", new Vector2(30, -5), new Vector2(10, 2), true).gameObject.AddComponent<InstantDeath>());
+        GameObject player = Play.Player;
+        var health = player.GetComponent<PlayerHealth>();
+        void Hit()
+        {
+            GameObject bullet = ObjectPool.instance.GetObject("Bullet");
+            bullet.transform.position = player.transform.position;
+            bullet.SetActive(true);
+            Engine.Step();
+        }
+        Hit();
+        Hit();
+        Assert.Equal(2, health.livesNumber);
+        Assert.Equal(1, ScoreManager.instance.score);
+        Assert.True(CameraController2D.instance.cameraShaking);
+        Engine.Run(1.1f);
+        Hit();
+        Assert.Equal(1, health.livesNumber);
+        Assert.Equal(2, ScoreManager.instance.score);
+
+        player.transform.position = new Vector2(30, -5);
+        Engine.Run(0.5f);
+        Assert.Equal(0, health.livesNumber);
+        Engine.Run(0.6f);
+        Assert.True(player == null);
+        Assert.Equal(3, Play.Player.GetComponent<PlayerHealth>().livesNumber);
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void Camera()
+    {
+        Play.Start(extra: () =>
+        {
+            Level.Box("Lane", "Default", new Vector2(10, 1), new Vector2(1, 4), true).gameObject.AddComponent<CameraLane>().lane = 2;
+            Level.Box("Boss Zone", "Boss Zone Enter", new Vector2(20, 1), new Vector2(1, 4), true);
+            Level.Box("Boss Zone End", "Boss Zone Exit", new Vector2(26, 1), new Vector2(1, 4), true);
+            Level.Object("Boss Cam", "Default", new Vector2(22, 6)).AddComponent<BossBattleCameraPosition>();
+            new GameObject("Boss Manager").AddComponent<BossManager>();
+        });
+        Transform camera = GameObject.Find("Main Camera").transform;
+        Transform player = Play.Player.transform;
+        CameraController2D.instance.leftBound = new Vector2(5, 4);
+        Engine.Run(4);
+        Assert.Equal(4, camera.position.y, 1);
+
+        player.position = new Vector2(10, 1);
+        Engine.Run(4);
+        Assert.Equal(-12, CameraController2D.instance.camHeight);
+        Assert.True(CameraController2D.instance.leftBound == new Vector2(5, -12));
+        Assert.Equal(10, camera.position.x, 1);
+        Assert.Equal(-12, camera.position.y, 1);
+
+        player.position = new Vector2(20, 1);
+        Engine.Run(4);
+        Assert.Equal(22, camera.position.x, 1);
+        Assert.Equal(6, camera.position.y, 1);
+        // Leaving the zone, the smooth transition lands the camera on the player's lane in 3 s.
+        player.position = new Vector2(26, 1);
+        Engine.Run(3.1f);
+        Assert.True(camera.position == new Vector3(26, -12));
+    }
+
+    [Fact]
+    public void Doors()
+    {
+        Play.Start(Level.ClickTrack(120, 6), () =>
+        {
+            Trigger2D close = Level.Box("Close Trigger", "Default", new Vector2(3, 1), new Vector2(1, 2), true).gameObject.AddComponent<Trigger2D>();
+            Door MakeDoor(string name, float x)
+            {
+                Door door = Level.Box(name, "Wall", new Vector2(x, 1.5f), new Vector2(1, 3), false).gameObject.AddComponent<Door>();
+                door.timeToOpen = 1;
+                door.closeTrigger = close;
+                return door;
+            }
+            GameObject guardian = Level.Box("Guardian", "Enemy", new Vector2(12, 5), new Vector2(1, 1), true).gameObject;
+            guardian.AddComponent<Health>();
+            guardian.AddComponent<OpenDoorOnDeath>().doorsToOpen = new[] { MakeDoor("Guarded Door", 5) };
+            new GameObject("Song End").AddComponent<OpenDoorOnSongEnd>().doorsToOpen = new[] { MakeDoor("Song Door", 6) };
+        });
+        Transform guarded = GameObject.Find("Guarded Door").transform;
+        Transform song = GameObject.Find("Song Door").transform;
+        Assert.Equal(4.5f, guarded.position.y, 3);
+
+        GameObject bullet = ObjectPool.instance.GetObject("Bullet");
+        bullet.transform.position = new Vector2(3, 1);
+        bullet.SetActive(true);
+        Engine.Run(0.2f);
+        Assert.Equal(4.5f, guarded.position.y, 3);
+        // A move starts each frame until one ends, so a door takes about two seconds.
+        Play.Player.transform.position = new Vector2(3, 1);
+        Engine.Run(2.1f);
+        Assert.Equal(1.5f, guarded.position.y, 3);
+        Assert.Equal(1.5f, song.position.y, 3);
+
+        GameObject.Find("Guardian").GetComponent<Health>().SubtractLife(3);
+        Engine.Run(2.3f);
+        Assert.Equal(4.5f, guarded.position.y, 3);
+        Assert.Equal(1.5f, song.position.y, 3);
+        Engine.Run(2.6f);
+        Assert.Equal(4.5f, song.position.y, 3);
+    }
+
+    [Fact]
+    public void SongEnd()
+    {
+        Play.Start(Level.ClickTrack(120, 2));
+        Engine.Run(1.9f);
+        Assert.False(AudioManager.instance.currentMusicEnded);
+        Engine.Run(0.2f);
+        Assert.True(AudioManager.instance.currentMusicEnded);
+        TMP_Text text = Play.Player.GetComponent<CongraluateOnSongEnd>().congratsText;
+        Assert.StartsWith("You...didn't get hit once", text.text);
+
+        // The congratulation comes once, whatever the next play scores.
+        ScoreManager.instance.score = 5;
+        AudioManager.instance.PlayMusic(0);
+        Engine.Run(2.2f);
+        Assert.True(AudioManager.instance.currentMusicEnded);
+        Assert.StartsWith("You...didn't get hit once", text.text);
+    }
+
+    [Fact]
+    public void Checkpoint()
+    {
+        Play.Start(extra: () => Level.Box("Checkpoint", "Default", new Vector2(6.5f, 1.25f), new Vector2(1, 2), true).gameObject.AddComponent<Checkpoint>());
+        Play.Player.transform.position = new Vector2(6.5f, 1);
+        Engine.Step();
+        Assert.Equal(6.5f, PlayerPrefs.GetFloat("CheckpointX"));
+
+        GameManager.instance.LoadLevel(Level.sceneName);
+        Engine.Step();
+        Engine.Step();
+        Assert.Equal(6.5f, Play.Player.transform.position.x);
+        Assert.Equal(1.25f, Play.Player.transform.position.y, 1);
+    }
+
+    [Fact]
+    public void LevelExit()
+    {
+        Play.Start(extra: () => Level.Box("Exit", "Default", new Vector2(4, 1), new Vector2(2, 2), true).gameObject.AddComponent<LevelExit>());
+        AudioSource music = Play.Music;
+        PlayerBulletPool.instance.totalBulletsAmount = 6;
+        Play.Player.transform.position = new Vector2(4, 1);
+        Input.SetAxis("Vertical", 1);
+        Engine.Run(0.1f);
+        Input.SetAxis("Vertical", 0);
+        Assert.False(CharacterController2D.instance.enabled);
+
+        Engine.Run(1.5f);
+        Assert.True(UIManager.instance.blackScreen.activeSelf);
+        Assert.True(UIManager.instance.blackScreen.GetComponent<UnityEngine.UI.Image>().color.a > 0.5f);
+        Engine.Run(1.5f);
+        Assert.Equal("Level Select", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, PlayerPrefs.GetInt(Level.sceneName + " unlocked"));
+        Assert.Equal(6, PlayerPrefs.GetInt("Ammo Amount"));
+        Assert.False(music.isPlaying);
+    }
+
+    [Fact]
+    public void LevelGeneration()
+    {
+        Engine.Reset();
+        Level.NameLayers();
+        SceneManager.AddBuilder("Generated", () =>
+        {
+            Transform pack = new GameObject("Level Pack").transform;
+            foreach (string part in new[] { "Spawn Position", "Win Trigger", "Player" })
+                Level.Object(part, "Default", Vector2.zero, pack);
+            Transform prefabs = new GameObject("Rooms").transform;
+            prefabs.gameObject.SetActive(false);
+            GameObject Room(string name)
+            {
+                GameObject room = Level.Box(name, "Room", Vector2.zero, new Vector2(8, 8), false, prefabs).gameObject;
+                room.AddComponent<Room>();
+                return room;
+            }
+            HorizontalLevelGeneration generator = new GameObject("Generator").AddComponent<HorizontalLevelGeneration>();
+            generator.startPositions = new[] { Level.Object("Start A", "Default", new Vector2(0, 0)).transform, Level.Object("Start B", "Default", new Vector2(0, 20)).transform };
+            generator.startRoom = Room("Start Room");
+            generator.rooms = new[] { Room("Room A"), Room("Room B") };
+            generator.endRoom = Room("End Room");
+            generator.room = LayerMask.GetMask("Room");
+            generator.moveAmount = 10;
+            generator.maxX = 30;
+        });
+        SceneManager.LoadScene("Generated");
+        Engine.Run(3);
+
+        var generated = Engine.FindActive<Room>().OrderBy(r => r.transform.position.x).ToList();
+        float y = generated[0].transform.position.y;
+        Assert.Contains(y, new[] { 0f, 20f });
+        Assert.Equal(new[] { 0f, 10f, 20f, 30f }, generated.Select(r => r.transform.position.x));
+        Assert.All(generated, r => Assert.Equal(y, r.transform.position.y));
+        Assert.Equal("Start Room(Clone)", generated[0].name);
+        Assert.All(generated.Skip(1).Take(2), r => Assert.Contains(r.name, new[] { "Room A(Clone)", "Room B(Clone)" }));
+        Assert.Equal("End Room(Clone)", generated[3].name);
+        Assert.Equal(y, GameObject.Find("Player").transform.position.y);
+
+        BspTree tree = BspTree.Split(3, new RectInt(0, 0, 100, 60));
+        BspTree.GenerateRoomsInsideContainersNode(tree);
+        var leaves = new List<BspTree>();
+        void Collect(BspTree node)
+        {
+            if (node.IsLeaf())
+                leaves.Add(node);
+            else
+            {
+                Collect(node.left);
+                Collect(node.right);
+            }
+        }
+        Collect(tree);
+        Assert.Equal(8, leaves.Count);
+        Assert.Equal(6000, leaves.Sum(l => l.container.width * l.container.height));
+        Assert.All(leaves, l => Assert.True(l.room.x > l.container.x && l.room.y > l.container.y
+            && l.room.x + l.room.width <= l.container.x + l.container.width && l.room.y + l.room.height <= l.container.y + l.container.height));
+    }
+
+    [Fact]
+    public void AudioControls()
+    {
+        Play.Start();
+        AudioManager audio = AudioManager.instance;
+        audio.music[1].clip = Level.ClickTrack(90, 5);
+        audio.PlayMusic(1);
+        Assert.True(audio.music[1].isPlaying);
+        Assert.False(audio.music[0].isPlaying);
+        audio.PlaySFX(0);
+        Assert.True(audio.sfx[0].isPlaying);
+
+        UIManager.instance.masterVolSlider.value = -10;
+        UIManager.instance.musicVolSlider.value = -20;
+        UIManager.instance.sfxVolSlider.value = -30;
+        audio.SetMasterVolume();
+        audio.SetMusicVolume();
+        audio.SetSFXVolume();
+        Assert.True(audio.masterMixer.audioMixer.GetFloat("MasterVol", out float master) && master == -10);
+        Assert.True(audio.musicMixer.audioMixer.GetFloat("MusicVol", out float music) && music == -20);
+        Assert.True(audio.sfxMixer.audioMixer.GetFloat("SFXVol", out float sfx) && sfx == -30);
+    }
+
+    [Fact]
+    public void CustomSong()
+    {
+        Play.Start();
+        var button = new GameObject("Load Song").AddComponent<AudioFileManager>();
+        Engine.Step();
+        string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "custom-song-140.wav");
+        AudioClip click = Level.ClickTrack(140, 10);
+        var samples = new float[click.samples];
+        click.GetData(samples, 0);
+        using (var writer = new NAudio.Wave.WaveFileWriter(path, new NAudio.Wave.WaveFormat(click.frequency, 16, 1)))
+            writer.WriteSamples(samples, 0, samples.Length);
+
+        System.IO.TextReader console = Console.In;
+        try
+        {
+            Console.SetIn(new System.IO.StringReader("\n"));
+            button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Engine.Run(0.1f);
+            Assert.Equal(0, AudioManager.instance.currentTrack);
+            Assert.Null(AudioManager.instance.music[2].clip);
+
+            Console.SetIn(new System.IO.StringReader(path + "\n"));
+            button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Engine.Run(0.1f);
+        }
+        finally
+        {
+            Console.SetIn(console);
+        }
+        Assert.Equal(10, AudioManager.instance.music[2].clip.length, 2);
+        Assert.Equal(2, AudioManager.instance.currentTrack);
+        Assert.Same(AudioManager.instance.music[2], AudioLoudnessTester.instance.audioSource);
+        Assert.Equal(60 / 140f, BPMManager.instance.beatSeconds, 3);
+    }
 }
