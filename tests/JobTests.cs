@@ -703,4 +703,89 @@ public class JobTests
         Assert.Same(AudioManager.instance.music[2], AudioLoudnessTester.instance.audioSource);
         Assert.Equal(60 / 140f, BPMManager.instance.beatSeconds, 3);
     }
+
+    [Fact]
+    public void BeatPlatforms()
+    {
+        Play.Start(extra: () =>
+        {
+            PlatformManager manager = new GameObject("Platforms").AddComponent<PlatformManager>();
+            manager.platforms = new[] { Level.Box("Beat Platform", "Ground", new Vector2(3, 3), new Vector2(2, 0.5f), false).gameObject };
+            GameObject.Find("BPM Manager").GetComponent<BPMManager>().platformManager = manager;
+        });
+        GameObject platform = GameObject.Find("Beat Platform");
+        BPMManager.instance.AudioOn();
+        BPMManager.instance.AudioOn();
+        Engine.Run(0.52f);
+        Assert.False(platform.activeSelf);
+        Engine.Run(0.5f);
+        Assert.True(platform.activeSelf);
+        Engine.Run(0.5f);
+        BPMManager.instance.AudioOff();
+        Assert.True(platform.activeSelf);
+        Engine.Run(1.5f);
+        Assert.True(platform.activeSelf);
+    }
+
+    [Fact]
+    public void TileBreaking()
+    {
+        Play.Start(extra: () =>
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                Level.Box("Tile " + i, "Destroyable", new Vector2(-0.3f + 0.3f * i, 2.1f), new Vector2(0.25f, 0.25f), false);
+                Level.Box("Bomb Tile " + i, "Destroyable", new Vector2(9.5f + 0.5f * i, 1), new Vector2(0.4f, 0.4f), false);
+            }
+            Level.Box("Rock", "Ground", new Vector2(10, 1.6f), new Vector2(0.4f, 0.4f), false);
+            GameObject bomb = Level.Object("Bomb", "Default", new Vector2(10, 1));
+            GameObject blast = Level.Box("Blast", "Hitbox", new Vector2(10, 1), new Vector2(3, 3), true, bomb.transform).gameObject;
+            blast.AddComponent<DestroyTile>().destroyableTiles = new[] { "Destroyable" };
+            blast.GetComponent<DestroyTile>().tileDestroyAmount = 2;
+            blast.SetActive(false);
+            bomb.AddComponent<Bomb>().hitboxes = new[] { blast };
+        });
+        int Left(string name) => Enumerable.Range(0, 3).Count(i => GameObject.Find(name + i) != null);
+        PlayerHitboxManager hitboxes = PlayerHitboxManager.instance;
+        hitboxes.ChangeTileDestroyAmount(hitboxes.topHitbox, 1);
+        hitboxes.StartCoroutine(hitboxes.ActivateHitbox(0.1f, hitboxes.topHitbox));
+        Engine.Run(0.2f);
+        Assert.Equal(2, Left("Tile "));
+        Assert.False(hitboxes.topHitbox.activeSelf);
+
+        var bomb = GameObject.Find("Bomb").GetComponent<Bomb>();
+        bomb.StartCoroutine(bomb.Explode(0.1f));
+        GameObject blast = GameObject.Find("Blast");
+        Engine.Run(0.2f);
+        Assert.False(blast.activeSelf);
+        Assert.False(bomb.gameObject.activeSelf);
+        Assert.Equal(1, Left("Bomb Tile "));
+        Assert.NotNull(GameObject.Find("Rock"));
+    }
+
+    [Fact]
+    public void MobMood()
+    {
+        Play.Start(extra: () => Level.Box("Mood", "Player", new Vector2(3, 1), new Vector2(0.5f, 0.5f), true, GameObject.Find("Player").transform)
+            .gameObject.AddComponent<ChangeMobMood>().harmfulLayers = new[] { "Bullet" });
+        var sync = Play.Player.GetComponent<AudioSyncPlayer>();
+        GameObject bullet = ObjectPool.instance.GetObject("Bullet");
+        bullet.transform.position = new Vector2(3, 1);
+        bullet.SetActive(true);
+        Engine.Step();
+        Assert.True(sync.changedMood);
+        GameObject.Find("Mood").SetActive(false);
+        Assert.False(sync.changedMood);
+    }
+
+    [Fact]
+    public void Cursor()
+    {
+        Engine.Reset();
+        new GameObject("Cursor").AddComponent<CursorController>();
+        Input.SetAxis("Horizontal", 0.5f);
+        Input.SetAxis("Vertical", -1);
+        Engine.Step();
+        Assert.True(UnityEngine.InputSystem.Mouse.current.warpedPosition == new Vector2(0.5f, -1));
+    }
 }
