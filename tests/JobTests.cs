@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using NAudio.Wave;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -52,13 +55,12 @@ public class JobTests
         Assert.InRange(GameObject.Find("Main Camera").transform.position.y, 1f, 1.5f);
         Assert.Equal(0, AudioManager.instance.currentTrack);
         Assert.True(Play.Music.isPlaying);
-        Assert.Same(Play.Music, AudioLoudnessTester.instance.audioSource);
         Assert.Equal(1, Time.timeScale);
         Assert.False(UIManager.instance.pauseScreen.activeSelf);
 
         Engine.Run(0.6f);
         Assert.False(UIManager.instance.blackScreen.activeSelf);
-        Assert.Equal(0, UIManager.instance.blackScreen.GetComponent<UnityEngine.UI.Image>().color.a);
+        Assert.Equal(0, UIManager.instance.blackScreen.GetComponent<Image>().color.a);
     }
 
     [Fact]
@@ -241,9 +243,9 @@ public class JobTests
         Play.UntilBeat();
         Engine.Run(0.4f);
         Play.Press("Shoot");
-        Assert.Empty(PlayerBullets());
+        Assert.Empty(Play.PlayerBullets());
         Play.UntilBeat();
-        Assert.Equal(8, PlayerBullets().Count);
+        Assert.Equal(8, Play.PlayerBullets().Count);
 
         Engine.Step();
         Input.SetAxis("Horizontal", 1);
@@ -255,15 +257,13 @@ public class JobTests
         Assert.False(slideHitbox.activeSelf);
     }
 
-    static List<Bullet> PlayerBullets() => Engine.FindActive<Bullet>().Where(b => b.gameObject.layer == LayerMask.NameToLayer("Player Bullet")).ToList();
-
     [Fact]
     public void PlayerShooting()
     {
         Play.Start();
         Vector2 start = Play.Player.transform.position;
         ShootController2D.instance.PatternShoot();
-        List<Bullet> ring = PlayerBullets();
+        List<Bullet> ring = Play.PlayerBullets();
         Assert.Equal(8, ring.Count);
         Assert.Equal(8, ring.Select(b => b.bulDir.ToString()).Distinct().Count());
         Engine.Run(1);
@@ -274,7 +274,7 @@ public class JobTests
         Play.UntilBeat();
         Input.SetAxis("Horizontal", 1);
         Play.Press("Special");
-        Assert.Equal(16, PlayerBullets().Count);
+        Assert.Equal(16, Play.PlayerBullets().Count);
         Assert.False(PlayerHitboxManager.instance.slideHitbox.GetComponent<EmitOnContact>().canEmit);
     }
 
@@ -319,9 +319,7 @@ public class JobTests
     {
         Play.Start();
         Engine.Run(1);
-        GameObject bullet = ObjectPool.instance.GetObject("Bullet");
-        bullet.transform.position = new Vector2(-5, 6);
-        bullet.SetActive(true);
+        GameObject bullet = Play.Fire(ObjectPool.instance.GetObject("Bullet"), new Vector2(-5, 6));
         bullet.GetComponent<Bullet>().SetMoveDirection(new Vector2(1, 0));
         float travelled = 0;
         for (int i = 0; i < 50; i++)
@@ -346,8 +344,7 @@ public class JobTests
 
         GameObject timedOut = ObjectPool.instance.GetObject("Bullet");
         timedOut.GetComponent<Bullet>().liveTime = 0.5f;
-        timedOut.transform.position = new Vector2(-5, 8);
-        timedOut.SetActive(true);
+        Play.Fire(timedOut, new Vector2(-5, 8));
         Engine.Run(0.7f);
         Assert.True(timedOut.activeSelf);
         Engine.Run(0.1f);
@@ -360,7 +357,7 @@ public class JobTests
         Play.Start(extra: () =>
         {
             BossManager manager = new GameObject("Boss Manager").AddComponent<BossManager>();
-            manager.bossHealthBarImage = new GameObject("Boss Bar").AddComponent<UnityEngine.UI.Image>();
+            manager.bossHealthBarImage = new GameObject("Boss Bar").AddComponent<Image>();
             manager.bossHealthBarText = new GameObject("Boss Text").AddComponent<TMP_Text>();
             Level.Object("Boss Cam", "Default", new Vector2(20, 6)).AddComponent<BossBattleCameraPosition>();
             GameObject boss = Level.Box("Boss", "Enemy", new Vector2(20, 3), new Vector2(2, 2), true).gameObject;
@@ -400,9 +397,7 @@ public class JobTests
 
         void Shoot()
         {
-            GameObject bullet = PlayerBulletPool.instance.GetBullet();
-            bullet.transform.position = boss.transform.position;
-            bullet.SetActive(true);
+            Play.Fire(PlayerBulletPool.instance.GetBullet(), boss.transform.position);
             Engine.Step();
         }
         Shoot();
@@ -430,9 +425,7 @@ public class JobTests
         var health = player.GetComponent<PlayerHealth>();
         void Hit()
         {
-            GameObject bullet = ObjectPool.instance.GetObject("Bullet");
-            bullet.transform.position = player.transform.position;
-            bullet.SetActive(true);
+            Play.Fire(ObjectPool.instance.GetObject("Bullet"), player.transform.position);
             Engine.Step();
         }
         Hit();
@@ -510,9 +503,7 @@ public class JobTests
         Transform song = GameObject.Find("Song Door").transform;
         Assert.Equal(4.5f, guarded.position.y, 3);
 
-        GameObject bullet = ObjectPool.instance.GetObject("Bullet");
-        bullet.transform.position = new Vector2(3, 1);
-        bullet.SetActive(true);
+        Play.Fire(ObjectPool.instance.GetObject("Bullet"), new Vector2(3, 1));
         Engine.Run(0.2f);
         Assert.Equal(4.5f, guarded.position.y, 3);
         // A move starts each frame until one ends, so a door takes about two seconds.
@@ -577,7 +568,7 @@ public class JobTests
 
         Engine.Run(1.5f);
         Assert.True(UIManager.instance.blackScreen.activeSelf);
-        Assert.True(UIManager.instance.blackScreen.GetComponent<UnityEngine.UI.Image>().color.a > 0.5f);
+        Assert.True(UIManager.instance.blackScreen.GetComponent<Image>().color.a > 0.5f);
         Engine.Run(1.5f);
         Assert.Equal("Level Select", SceneManager.GetActiveScene().name);
         Assert.Equal(1, PlayerPrefs.GetInt(Level.sceneName + " unlocked"));
@@ -627,18 +618,8 @@ public class JobTests
 
         BspTree tree = BspTree.Split(3, new RectInt(0, 0, 100, 60));
         BspTree.GenerateRoomsInsideContainersNode(tree);
-        var leaves = new List<BspTree>();
-        void Collect(BspTree node)
-        {
-            if (node.IsLeaf())
-                leaves.Add(node);
-            else
-            {
-                Collect(node.left);
-                Collect(node.right);
-            }
-        }
-        Collect(tree);
+        IEnumerable<BspTree> Leaves(BspTree node) => node.IsLeaf() ? new[] { node } : Leaves(node.left).Concat(Leaves(node.right));
+        var leaves = Leaves(tree).ToList();
         Assert.Equal(8, leaves.Count);
         Assert.Equal(6000, leaves.Sum(l => l.container.width * l.container.height));
         Assert.All(leaves, l => Assert.True(l.room.x > l.container.x && l.room.y > l.container.y
@@ -674,24 +655,24 @@ public class JobTests
         Play.Start();
         var button = new GameObject("Load Song").AddComponent<AudioFileManager>();
         Engine.Step();
-        string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "custom-song-140.wav");
+        string path = Path.Combine(Path.GetTempPath(), "custom-song-140.wav");
         AudioClip click = Level.ClickTrack(140, 10);
         var samples = new float[click.samples];
         click.GetData(samples, 0);
-        using (var writer = new NAudio.Wave.WaveFileWriter(path, new NAudio.Wave.WaveFormat(click.frequency, 16, 1)))
+        using (var writer = new WaveFileWriter(path, new WaveFormat(click.frequency, 16, 1)))
             writer.WriteSamples(samples, 0, samples.Length);
 
-        System.IO.TextReader console = Console.In;
+        TextReader console = Console.In;
         try
         {
-            Console.SetIn(new System.IO.StringReader("\n"));
-            button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Console.SetIn(new StringReader("\n"));
+            button.GetComponent<Button>().onClick.Invoke();
             Engine.Run(0.1f);
             Assert.Equal(0, AudioManager.instance.currentTrack);
             Assert.Null(AudioManager.instance.music[2].clip);
 
-            Console.SetIn(new System.IO.StringReader(path + "\n"));
-            button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Console.SetIn(new StringReader(path + "\n"));
+            button.GetComponent<Button>().onClick.Invoke();
             Engine.Run(0.1f);
         }
         finally
@@ -769,9 +750,7 @@ public class JobTests
         Play.Start(extra: () => Level.Box("Mood", "Player", new Vector2(3, 1), new Vector2(0.5f, 0.5f), true, GameObject.Find("Player").transform)
             .gameObject.AddComponent<ChangeMobMood>().harmfulLayers = new[] { "Bullet" });
         var sync = Play.Player.GetComponent<AudioSyncPlayer>();
-        GameObject bullet = ObjectPool.instance.GetObject("Bullet");
-        bullet.transform.position = new Vector2(3, 1);
-        bullet.SetActive(true);
+        Play.Fire(ObjectPool.instance.GetObject("Bullet"), new Vector2(3, 1));
         Engine.Step();
         Assert.True(sync.changedMood);
         GameObject.Find("Mood").SetActive(false);

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -30,6 +32,15 @@ public static class Play
         SceneManager.LoadScene(Level.sceneName);
         Engine.Step();
         Engine.Step();
+    }
+
+    public static List<Bullet> PlayerBullets() => Engine.FindActive<Bullet>().Where(b => b.gameObject.layer == LayerMask.NameToLayer("Player Bullet")).ToList();
+
+    public static GameObject Fire(GameObject bullet, Vector2 at)
+    {
+        bullet.transform.position = at;
+        bullet.SetActive(true);
+        return bullet;
     }
 
     public static void Press(string button)
