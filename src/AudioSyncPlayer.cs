@@ -153,6 +153,7 @@ public class AudioSyncPlayer : AudioSyncer
         }
         if(downBufferTimer < downBufferFrames)
         {
+            // The press already pounded once in the air; the beat pounds again, armed.
             CharacterController2D.instance.groundPounded = false;
             CharacterController2D.instance.GroundPound(true);
         }

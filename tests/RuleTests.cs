@@ -75,9 +75,11 @@ public class RuleTests
             Input.SetAxis("Vertical", vertical);
             Play.Press("Special");
         }
-        // Away from the beat windows, so that only the controller acts.
+        // Away from the beat windows, so that only the controller and Dig act.
         Play.UntilBeat();
         Engine.Run(0.22f);
+        Special(0, 0);
+        Assert.True(hitboxes.slideHitbox.activeSelf);
         Play.Player.transform.position = new Vector2(0, 8);
         Engine.Step();
         Special(0, -1);
