@@ -210,11 +210,6 @@ public static class Level
         sync.jumpBufferFrames = 10;
         sync.beatFrames = 10;
         sync.shootBufferFrames = 10;
-        // No action is buffered when the level opens.
-        sync.jumpBufferTimer = sync.jumpBufferFrames;
-        sync.shootBufferTimer = sync.shootBufferFrames;
-        sync.downBufferTimer = sync.downBufferFrames;
-        sync.slideBufferTimer = sync.slideBufferFrames;
         sync.hitbox = hitboxes.bottomHitbox;
         sync.slideHitbox = hitboxes.slideHitbox;
         sync.topHitbox = hitboxes.topHitbox;

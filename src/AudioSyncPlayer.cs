@@ -29,6 +29,14 @@ public class AudioSyncPlayer : AudioSyncer
     public GameObject topHitbox;
 
     public bool changedMood;
+    void Start()
+    {
+        // A timer at 0 means just pressed, so nothing is buffered until a press.
+        jumpBufferTimer = jumpBufferFrames;
+        shootBufferTimer = shootBufferFrames;
+        downBufferTimer = downBufferFrames;
+        slideBufferTimer = slideBufferFrames;
+    }
     public IEnumerator ActivateSlideHitbox(float _time)
     {
         float _timer = 0f;
@@ -104,6 +112,7 @@ public class AudioSyncPlayer : AudioSyncer
             if(beatTimer < beatFrames)
             {
                 Debug.Log("SHOT ON BEAT (COYOTE)");
+                ShootController2D.instance.PatternShoot();
             }
         }
         if(Input.GetButtonDown("Special") && Input.GetAxisRaw("Vertical") < -.25f)

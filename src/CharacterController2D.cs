@@ -191,6 +191,7 @@ public class CharacterController2D : MonoBehaviour
 			else if (m_CrouchDisableCollider != null && m_wasCrouching)
 			{
 				m_wasCrouching = false;
+				m_CrouchDisableCollider.enabled = true;
 				OnCrouchEvent.Invoke(false);
 			}
             

@@ -9,8 +9,8 @@ public class DestroyTile : MonoBehaviour
     int layersToCheck;
 
     private int tileDestroyCounter = 0;
-    // Start is called before the first frame update
-    void Start()
+    // Built on waking, as a hitbox switched on inside a physics step meets its tile before Start.
+    void Awake()
     {
         layersToCheck = LayerMask.GetMask(destroyableTiles);
     }

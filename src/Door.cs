@@ -55,6 +55,8 @@ public class Door : MonoBehaviour
 
     public IEnumerator MoveDoor(Vector2 _target)
     {
+        moveDoorStarted = true;
+
         Vector2 _curr = transform.position;
 
         Vector2 _initial = _curr;
@@ -74,8 +76,8 @@ public class Door : MonoBehaviour
             yield return null;
         }
         
-        // Set only when a move finishes; after that, Update starts no further moves.
-        moveDoorStarted = true;
+        // The door has arrived, so the triggers may move it again.
+        moveDoorStarted = false;
     }
 
     void OpenDoors(Door[] doorsToOpen)

@@ -225,12 +225,14 @@ public class JobTests
         Engine.Run(0.5f);
         Assert.Equal(8 * 0.36f, body.velocity.x, 2);
         Assert.True(animator.GetBool("IsCrouching"));
+        Assert.False(Play.Player.GetComponent<BoxCollider2D>().enabled);
 
         Input.SetAxis("Horizontal", 0);
         Input.SetAxis("Vertical", 0);
         Play.Press("Jump");
         Assert.Equal(12, body.velocity.y, 1);
         Assert.True(animator.GetBool("IsJumping"));
+        Assert.True(Play.Player.GetComponent<BoxCollider2D>().enabled);
         Engine.Run(3);
         Assert.False(animator.GetBool("IsJumping"));
         Assert.Equal(1, Play.Player.transform.position.y, 2);
@@ -246,8 +248,10 @@ public class JobTests
         Assert.Empty(Play.PlayerBullets());
         Play.UntilBeat();
         Assert.Equal(8, Play.PlayerBullets().Count);
+        // Just after a beat, a shot fires at once.
+        Play.Press("Shoot");
+        Assert.Equal(16, Play.PlayerBullets().Count);
 
-        Engine.Step();
         Input.SetAxis("Horizontal", 1);
         Play.Press("Special");
         GameObject slideHitbox = PlayerHitboxManager.instance.slideHitbox;
@@ -487,11 +491,13 @@ public class JobTests
         Play.Start(Level.ClickTrack(120, 6), () =>
         {
             Trigger2D close = Level.Box("Close Trigger", "Default", new Vector2(3, 1), new Vector2(1, 2), true).gameObject.AddComponent<Trigger2D>();
+            Trigger2D open = Level.Box("Open Trigger", "Default", new Vector2(-3, 1), new Vector2(1, 2), true).gameObject.AddComponent<Trigger2D>();
             Door MakeDoor(string name, float x)
             {
                 Door door = Level.Box(name, "Wall", new Vector2(x, 1.5f), new Vector2(1, 3), false).gameObject.AddComponent<Door>();
                 door.timeToOpen = 1;
                 door.closeTrigger = close;
+                door.openTrigger = open;
                 return door;
             }
             GameObject guardian = Level.Box("Guardian", "Enemy", new Vector2(12, 5), new Vector2(1, 1), true).gameObject;
@@ -503,14 +509,18 @@ public class JobTests
         Transform song = GameObject.Find("Song Door").transform;
         Assert.Equal(4.5f, guarded.position.y, 3);
 
-        Play.Fire(ObjectPool.instance.GetObject("Bullet"), new Vector2(3, 1));
+        // A bullet passing the open trigger of an open door leaves its close trigger working.
+        GameObject bullet = Play.Fire(ObjectPool.instance.GetObject("Bullet"), new Vector2(-3, 1));
         Engine.Run(0.2f);
+        bullet.SetActive(false);
         Assert.Equal(4.5f, guarded.position.y, 3);
-        // A move starts each frame until one ends, so a door takes about two seconds.
-        Play.Player.transform.position = new Vector2(3, 1);
-        Engine.Run(2.1f);
-        Assert.Equal(1.5f, guarded.position.y, 3);
-        Assert.Equal(1.5f, song.position.y, 3);
+        foreach (float x in new[] { 3f, -3f, 3f })
+        {
+            Play.Player.transform.position = new Vector2(x, 1);
+            Engine.Run(1.1f);
+            Assert.Equal(x > 0 ? 1.5f : 4.5f, guarded.position.y, 3);
+            Assert.Equal(guarded.position.y, song.position.y, 3);
+        }
 
         GameObject.Find("Guardian").GetComponent<Health>().SubtractLife(3);
         Engine.Run(2.3f);
@@ -719,6 +729,7 @@ public class JobTests
                 Level.Box("Bomb Tile " + i, "Destroyable", new Vector2(9.5f + 0.5f * i, 1), new Vector2(0.4f, 0.4f), false);
             }
             Level.Box("Rock", "Ground", new Vector2(10, 1.6f), new Vector2(0.4f, 0.4f), false);
+            Level.Box("Floor Tile", "Destroyable", new Vector2(1.2f, 0.3f), new Vector2(0.25f, 0.25f), false);
             GameObject bomb = Level.Object("Bomb", "Default", new Vector2(10, 1));
             GameObject blast = Level.Box("Blast", "Hitbox", new Vector2(10, 1), new Vector2(3, 3), true, bomb.transform).gameObject;
             blast.AddComponent<DestroyTile>().destroyableTiles = new[] { "Destroyable" };
@@ -742,6 +753,12 @@ public class JobTests
         Assert.False(bomb.gameObject.activeSelf);
         Assert.Equal(1, Left("Bomb Tile "));
         Assert.NotNull(GameObject.Find("Rock"));
+
+        // The first on-beat slide breaks the tile it meets in the step that switches it on.
+        Play.UntilBeat();
+        Input.SetAxis("Horizontal", 1);
+        Play.Press("Special");
+        Assert.Null(GameObject.Find("Floor Tile"));
     }
 
     [Fact]
