@@ -8,7 +8,6 @@ public class BPMManager : MonoBehaviour
     public AudioClip targetClip;
     public static BPMManager instance;
     public PlatformManager platformManager;
-    private Coroutine platformLoop;
 
     void Awake()
     {
@@ -46,15 +45,13 @@ public class BPMManager : MonoBehaviour
     public void AudioOn()
     {
         platformManager.ResetPlatforms();
-        if (platformLoop != null)
-            StopCoroutine(platformLoop);
-        platformLoop = StartCoroutine(platformManager.StartManagingPlatforms());
+        StopCoroutine(platformManager.StartManagingPlatforms());
+        StartCoroutine(platformManager.StartManagingPlatforms());
     }
 
     public void AudioOff()
     {
-        if (platformLoop != null)
-            StopCoroutine(platformLoop);
+        StopCoroutine(platformManager.StartManagingPlatforms());
         StopCoroutine(platformManager.StopManagingPlatforms());
         platformManager.ResetPlatforms();
     }

@@ -2,24 +2,27 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The level's beat platforms, each switched on or off at every beat while they are managed.
+/// The level's beat platforms, each switched on or off at every beat of the playing track while
+/// they are managed.
 /// </summary>
-public class PlatformManager : MonoBehaviour
+public class PlatformManager : AudioSyncer
 {
     public GameObject[] platforms;
     private bool managingPlatforms;
 
+    public override void OnBeat()
+    {
+        base.OnBeat();
+        if (!managingPlatforms)
+            return;
+        foreach (GameObject platform in platforms)
+            platform.SetActive(!platform.activeSelf);
+    }
+
     public IEnumerator StartManagingPlatforms()
     {
         managingPlatforms = true;
-        while (managingPlatforms)
-        {
-            yield return new WaitForSeconds(BPMManager.instance.beatSeconds);
-            if (!managingPlatforms)
-                yield break;
-            foreach (GameObject platform in platforms)
-                platform.SetActive(!platform.activeSelf);
-        }
+        yield return null;
     }
 
     public IEnumerator StopManagingPlatforms()

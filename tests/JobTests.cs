@@ -698,23 +698,31 @@ public class JobTests
     [Fact]
     public void BeatPlatforms()
     {
-        Play.Start(extra: () =>
+        Play.Start(Level.ClickTrack(90, 20), () =>
         {
             PlatformManager manager = new GameObject("Platforms").AddComponent<PlatformManager>();
             manager.platforms = new[] { Level.Box("Beat Platform", "Ground", new Vector2(3, 3), new Vector2(2, 0.5f), false).gameObject };
             GameObject.Find("BPM Manager").GetComponent<BPMManager>().platformManager = manager;
         });
         GameObject platform = GameObject.Find("Beat Platform");
+        Play.UntilBeat();
         BPMManager.instance.AudioOn();
         BPMManager.instance.AudioOn();
-        Engine.Run(0.52f);
-        Assert.False(platform.activeSelf);
-        Engine.Run(0.5f);
+        for (int beat = 1; beat <= 24; beat++)
+        {
+            Play.UntilBeat();
+            Assert.Equal(beat % 2 == 0, platform.activeSelf);
+        }
+        // No beats while the music is paused.
+        AudioManager.instance.PauseMusic(0);
+        Engine.Run(1.5f);
         Assert.True(platform.activeSelf);
-        Engine.Run(0.5f);
+        AudioManager.instance.UnPauseMusic(0);
+        Play.UntilBeat();
+        Assert.False(platform.activeSelf);
         BPMManager.instance.AudioOff();
         Assert.True(platform.activeSelf);
-        Engine.Run(1.5f);
+        Play.UntilBeat();
         Assert.True(platform.activeSelf);
     }
 
