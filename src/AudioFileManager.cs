@@ -71,6 +71,7 @@ public class AudioFileManager : MonoBehaviour, IPointerDownHandler
 
             BPMManager.instance.BpmToSeconds();
         }
+        loader.Dispose();
     }
 
     public void OnPointerDown(PointerEventData eventData)

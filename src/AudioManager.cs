@@ -62,6 +62,8 @@ public class AudioManager : MonoBehaviour
 
         music[musicToPlay].Play();
         currentMusicEnded = false;
+        // An earlier track's wait would otherwise mark this one ended.
+        StopAllCoroutines();
         
         // The end wait times currentTrack, not musicToPlay, so call SetCurrentMusic first for the
         // flag to match this track.

@@ -89,7 +89,10 @@ public class AudioSyncPlayer : AudioSyncer
         {
             slideBufferTimer++;
         }
-
+    }
+    public override void OnUpdate()
+    {
+        // Presses are read each frame, as a frame may run no physics step or several.
         // Special plus up is a jump, plus down a ground pound, plus any horizontal a slide; one
         // press can match both up or down and horizontal.
         if(Input.GetButtonDown("Special") && Input.GetAxisRaw("Vertical") > .25f)
@@ -137,9 +140,6 @@ public class AudioSyncPlayer : AudioSyncer
                 CharacterController2D.instance.Slide(true);
             }
         }
-    }
-    public override void OnUpdate()
-    {
         base.OnUpdate();
     }
     public override void OnBeat()

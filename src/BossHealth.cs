@@ -24,7 +24,7 @@ public class BossHealth : Health
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.gameObject.IsInLayerMasks(layersToCheck) && !isInvincible)        
+        if (collision.gameObject.IsInLayerMasks(layersToCheck) && !isInvincible && livesNumber > 0)
         {
             // Each hit that counts starts a new invincibility window, and hits during that window
             // are ignored.

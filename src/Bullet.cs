@@ -45,7 +45,7 @@ public class Bullet : MonoBehaviour
         // Checks for walls in a 0.25-unit radius around the centre.
         collided = Physics2D.OverlapCircle(new Vector2(gameObject.transform.position.x, gameObject.transform.position.y), 0.25f, m_WhatIsWall);  
 
-        if (collided == true)
+        if (collided == true && active)
         {
             GetComponent<AnimationManager>().StartCoroutine("Die");
 

@@ -188,10 +188,11 @@ public class CharacterController2D : MonoBehaviour
 				if (m_CrouchDisableCollider != null)
 					m_CrouchDisableCollider.enabled = false;
 			} 
-			else if (m_CrouchDisableCollider != null && m_wasCrouching)
+			else if (m_wasCrouching)
 			{
 				m_wasCrouching = false;
-				m_CrouchDisableCollider.enabled = true;
+				if (m_CrouchDisableCollider != null)
+					m_CrouchDisableCollider.enabled = true;
 				OnCrouchEvent.Invoke(false);
 			}
             

@@ -12,7 +12,7 @@ public class CursorController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Raw axis values from -1 to 1 are passed as the cursor's screen position every frame.
-        Mouse.current.WarpCursorPosition(new Vector2(Input.GetAxisRaw("Horizontal"), Input.GetAxisRaw("Vertical")));
+        // Raw axis values from -1 to 1 span the screen, so a centred stick puts the cursor mid-screen.
+        Mouse.current.WarpCursorPosition(new Vector2((Input.GetAxisRaw("Horizontal") + 1) / 2 * Screen.width, (Input.GetAxisRaw("Vertical") + 1) / 2 * Screen.height));
     }
 }

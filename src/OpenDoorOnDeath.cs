@@ -14,8 +14,8 @@ public class OpenDoorOnDeath : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // This is checked every frame while lives are zero or below. Every slot in doorsToOpen
-        // must hold a door.
+        // The doors are opened once, the first frame lives are zero or below. Every slot in
+        // doorsToOpen must hold a door.
         if (health.livesNumber <= 0)
         {
             for (int i = 0; i < doorsToOpen.Length; i++)
@@ -23,6 +23,7 @@ public class OpenDoorOnDeath : MonoBehaviour
                 doorsToOpen[i].keepDoorsOpen = true;
                 doorsToOpen[i].StartCoroutine("MoveDoor", doorsToOpen[i].openPosition);
             }
+            enabled = false;
         }
     }
 }

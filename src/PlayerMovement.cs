@@ -28,7 +28,7 @@ public class PlayerMovement : MonoBehaviour
 		}
 
 		// Crouch also follows the vertical axis at or below -0.75.
-		if (Input.GetButtonDown("Crouch") || verticalMove <= -0.75)
+		if (Input.GetButton("Crouch") || verticalMove <= -0.75)
 		{
 			crouch = true;
 		} else if (Input.GetButtonUp("Crouch") || verticalMove > -0.75)

@@ -24,7 +24,7 @@ public class TurnManager : MonoBehaviour {
 	/// </summary>
 	void Update() {
 		if (bufferTime < maxBufferTime) {
-			bufferTime += 1;
+			bufferTime += Time.deltaTime;
 		} else if (bufferTime > maxBufferTime) {
 			bufferTime = maxBufferTime;
 		}

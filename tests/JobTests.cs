@@ -166,6 +166,7 @@ public class JobTests
     {
         Play.Start();
         Assert.True(TurnManager.instance.isEnemyTurn);
+        Assert.InRange(TurnManager.instance.bufferTime, 0.01f, 0.05f);
         Assert.True(UIManager.instance.theirTurnText.activeSelf);
         Assert.False(UIManager.instance.yourTurnText.activeSelf);
 
@@ -236,6 +237,15 @@ public class JobTests
         Engine.Run(3);
         Assert.False(animator.GetBool("IsJumping"));
         Assert.Equal(1, Play.Player.transform.position.y, 2);
+
+        // The crouch button crouches while held, and standing up is signalled with no collider set.
+        Input.SetButton("Crouch", true);
+        Engine.Run(0.2f);
+        Assert.False(Play.Player.GetComponent<BoxCollider2D>().enabled);
+        Engine.SetField(Play.Player.GetComponent<CharacterController2D>(), "m_CrouchDisableCollider", null);
+        Input.SetButton("Crouch", false);
+        Engine.Run(0.1f);
+        Assert.False(animator.GetBool("IsCrouching"));
     }
 
     [Fact]
@@ -278,6 +288,7 @@ public class JobTests
         Play.UntilBeat();
         Input.SetAxis("Horizontal", 1);
         Play.Press("Special");
+        Engine.Step();
         Assert.Equal(16, Play.PlayerBullets().Count);
         Assert.False(PlayerHitboxManager.instance.slideHitbox.GetComponent<EmitOnContact>().canEmit);
     }
@@ -414,11 +425,15 @@ public class JobTests
         Shoot();
         Engine.Run(1.1f);
         Vector3 last = boss.transform.position;
+        health.invincibleTime = 0.5f;
         Shoot();
         Assert.Equal(0, health.livesNumber);
         Assert.Equal("0%", BossManager.instance.bossHealthBarText.text);
         Assert.Equal("Happy", boss.GetComponent<Mob>().mood);
         Assert.True(GameObject.Find("Level Exit(Clone)").transform.position == last);
+        Engine.Run(0.6f);
+        Shoot();
+        Assert.Single(Engine.FindActive<LevelExit>());
     }
 
     [Fact]
@@ -523,10 +538,10 @@ public class JobTests
         }
 
         GameObject.Find("Guardian").GetComponent<Health>().SubtractLife(3);
-        Engine.Run(2.3f);
+        Engine.Run(1.1f);
         Assert.Equal(4.5f, guarded.position.y, 3);
         Assert.Equal(1.5f, song.position.y, 3);
-        Engine.Run(2.6f);
+        Engine.Run(3.8f);
         Assert.Equal(4.5f, song.position.y, 3);
     }
 
@@ -544,7 +559,11 @@ public class JobTests
         // The congratulation comes once, whatever the next play scores.
         ScoreManager.instance.score = 5;
         AudioManager.instance.PlayMusic(0);
-        Engine.Run(2.2f);
+        Engine.Run(1);
+        AudioManager.instance.PlayMusic(0);
+        Engine.Run(1.1f);
+        Assert.False(AudioManager.instance.currentMusicEnded);
+        Engine.Run(1.1f);
         Assert.True(AudioManager.instance.currentMusicEnded);
         Assert.StartsWith("You...didn't get hit once", text.text);
     }
@@ -762,10 +781,11 @@ public class JobTests
         Assert.Equal(1, Left("Bomb Tile "));
         Assert.NotNull(GameObject.Find("Rock"));
 
-        // The first on-beat slide breaks the tile it meets in the step that switches it on.
+        // The first on-beat slide breaks the tile it meets in the physics step after the press.
         Play.UntilBeat();
         Input.SetAxis("Horizontal", 1);
         Play.Press("Special");
+        Engine.Step();
         Assert.Null(GameObject.Find("Floor Tile"));
     }
 
@@ -790,6 +810,6 @@ public class JobTests
         Input.SetAxis("Horizontal", 0.5f);
         Input.SetAxis("Vertical", -1);
         Engine.Step();
-        Assert.True(UnityEngine.InputSystem.Mouse.current.warpedPosition == new Vector2(0.5f, -1));
+        Assert.True(UnityEngine.InputSystem.Mouse.current.warpedPosition == new Vector2(0.75f * Screen.width, 0));
     }
 }

@@ -84,7 +84,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         readonly string path;
         public readonly byte[] bytes;
@@ -109,6 +109,11 @@ namespace UnityEngine
             AudioClip clip = AudioClip.Create(Path.GetFileNameWithoutExtension(path), samples.Count / channels, channels, reader.WaveFormat.SampleRate, false);
             clip.SetData(samples.ToArray(), 0);
             return clip;
+        }
+
+        // The file is read whole on construction, so there is nothing left to release.
+        public void Dispose()
+        {
         }
     }
 }
