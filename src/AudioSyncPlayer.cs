@@ -127,6 +127,8 @@ public class AudioSyncPlayer : AudioSyncer
                 if (beatTimer < beatFrames)
                 {
                     Debug.Log("GROUND POUND ON BEAT");
+                    // Move has already handled this press unarmed; pound again, armed.
+                    CharacterController2D.instance.groundPounded = false;
                     CharacterController2D.instance.GroundPound(true);
                 }
             }

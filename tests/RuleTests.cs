@@ -167,6 +167,17 @@ public class RuleTests
         Assert.False(emit.canEmit);
         Play.UntilBeat();
         Assert.True(emit.canEmit);
+
+        // Just after a beat, the pound is armed at once.
+        emit.canEmit = false;
+        Engine.Run(2);
+        Play.UntilBeat();
+        Play.Player.transform.position = new Vector2(0, 1.6f);
+        Engine.Step();
+        Input.SetAxis("Vertical", -1);
+        Play.Press("Special");
+        Input.SetAxis("Vertical", 0);
+        Assert.True(emit.canEmit);
     }
 
     [Fact]
