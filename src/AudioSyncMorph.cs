@@ -32,11 +32,11 @@ public class AudioSyncMorph : AudioSyncer
     {
         if(!morphed)
         {
-            GameObject __go = ObjectPool.instance.GetObject(objectToGet);
-            __go.transform.position = transform.position;
-            __go.transform.rotation = transform.rotation;
-            __go.SetActive(true);
-            __go.GetComponent<Bullet>().SetMoveDirection(GetComponent<Bullet>().bulDir);
+            GameObject replacement = ObjectPool.instance.GetObject(objectToGet);
+            replacement.transform.position = transform.position;
+            replacement.transform.rotation = transform.rotation;
+            replacement.SetActive(true);
+            replacement.GetComponent<Bullet>().SetMoveDirection(GetComponent<Bullet>().bulDir);
             // Clears the beat flag and sets morphed before deactivating, so a second beat in the
             // same life spawns nothing.
             m_isBeat = false;

@@ -149,14 +149,14 @@ public class CameraController2D : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         // Log base 2 turns a one-layer mask into its layer index; a mask of 256 gives 8.
-        float value = Mathf.Log(bossZoneEnter.value, 2);
-        float value2 = Mathf.Log(bossZoneExit.value, 2);
+        float bossZoneEnterLayer = Mathf.Log(bossZoneEnter.value, 2);
+        float bossZoneExitLayer = Mathf.Log(bossZoneExit.value, 2);
 
-        if (collision.gameObject.layer == value)
+        if (collision.gameObject.layer == bossZoneEnterLayer)
         {
             followPlayer = false;
         }
-        else if (collision.gameObject.layer == value2)
+        else if (collision.gameObject.layer == bossZoneExitLayer)
         {
             followPlayer = true;
             // This arms SmoothTransition and runs it.

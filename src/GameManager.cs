@@ -139,7 +139,7 @@ public class GameManager : MonoBehaviour
     {
         SceneManager.sceneLoaded += OnSceneLoaded;
     }
-    static void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+    static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
     }
 
