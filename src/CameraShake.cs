@@ -25,7 +25,7 @@ public class CameraShake : MonoBehaviour
         if (camTransform == null)
         {
             // Without an assigned transform, this object's own transform is shaken.
-            camTransform = GetComponent(typeof(Transform)) as Transform;
+            camTransform = GetComponent<Transform>();
         }
     }
 
@@ -46,10 +46,9 @@ public class CameraShake : MonoBehaviour
     /// </summary>
     public IEnumerator ShakeCamera(float duration)
     {
-        float elapsed = duration;
         float curr = duration;
 
-        if (elapsed > 0)
+        if (duration > 0)
         {
             while (curr > 0)
             {

@@ -50,7 +50,7 @@ public class MobSpawnPool : MonoBehaviour
             // The loop returns on its first pass, so only pooledMob[0] is ever instantiated.
             for (int j = 0; j < pooledMob.Length; j++)
             {
-                GameObject obj = (GameObject)Instantiate(pooledMob[j]);
+                GameObject obj = Instantiate(pooledMob[j]);
                 // New mobs are returned inactive, and the caller positions and activates them.
                 obj.SetActive(false);
                 mobs.Add(obj);

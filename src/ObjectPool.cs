@@ -103,7 +103,7 @@ public class ObjectPool : MonoBehaviour
         {
             // The prefab is looked up by the same key, so "Bullet" needs a prefab named "Bullet"
             // in objects. If there is none, Instantiate throws on null.
-            GameObject obj = (GameObject)Instantiate(GetObjectByName(objectName));
+            GameObject obj = Instantiate(GetObjectByName(objectName));
             obj.SetActive(false);
             objectLists[objectName].Add(obj);
             return obj;                     
