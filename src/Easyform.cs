@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class Easyform : MonoBehaviour
 {
-    /// <summary>
-    /// The door runs a separate coroutine for each door in the array.
-    /// </summary>
     public LayerMask steppers;
     public Trigger2D topTrig; // will be called "ground" for this physics shortcut.
     public Trigger2D botTrig; // will be walls
